@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SplineWalker : MonoBehaviour
 {
-    public BezierSpline spline;
+    public BezierSplineData spline;
 
     public float duration;
 
@@ -60,21 +60,21 @@ public class SplineWalker : MonoBehaviour
                 }
             }
 
-            Vector3 position = spline.GetPoint(progress);
+            Vector3 position = spline.GetPositionAtTime(progress);
             transform.localPosition = position;
 
             if (lookForward)
             {
-                transform.LookAt(position + spline.GetDirection(progress));
+                transform.LookAt(position + spline.GetDirectionAtTime(progress));
             }
         }
         else
         {
             Vector3 prevPos = transform.localPosition;
-            Vector3 position = spline.GetPoint(progress + speedFactor * Time.deltaTime);
+            Vector3 position = spline.GetPositionAtTime(progress + speedFactor * Time.deltaTime);
             if (lookForward)
             {
-                transform.LookAt(position + spline.GetDirection(progress));
+                transform.LookAt(position + spline.GetDirectionAtTime(progress));
             }
             if (Vector3.Magnitude(position - prevPos) < 0.9f)
             {
