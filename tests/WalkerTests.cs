@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The scene and Time.deltaTime are shared, as in the engine, so tests play frames one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class WalkerTests
+{
+    // The default spline runs straight from (1,0,0) to (4,0,0), evenly in time and distance.
+    private static SplineWalker NewWalker(SplineWalkerMode mode)
+    {
+        SplineWalker walker = new GameObject().AddComponent<SplineWalker>();
+        walker.spline = new BezierSplineData();
+        walker.duration = 1f;
+        walker.mode = mode;
+        return walker;
+    }
+
+    private static SplineWalkerTest NewTester(SplineWalkerMode mode, bool useConstantSpeed)
+    {
+        BezierSplineTest holder = new GameObject().AddComponent<BezierSplineTest>();
+        holder.data = new BezierSplineData();
+        holder.data.stepsThreshold = 0.1f;
+        SplineWalkerTest tester = new GameObject().AddComponent<SplineWalkerTest>();
+        tester.spline = holder;
+        tester.duration = 1f;
+        tester.useConstantSpeed = useConstantSpeed;
+        tester.constantSpeed = 1f;
+        tester.mode = mode;
+        return tester;
+    }
+
+    private static void Play(params float[] frames)
+    {
+        foreach (float frame in frames)
+        {
+            Engine.PlayFrame(frame);
+        }
+    }
+
+    private static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 2e-3f, "expected " + expected + ", got " + actual);
+    }
+
+    [Fact]
+    public void SplineWalkerWalksOverDurationFacingAlongThePath()
+    {
+        SplineWalker walker = NewWalker(SplineWalkerMode.Loop);
+        walker.lookForward = true;
+        Play(0.25f, 0.25f);
+        Near(new Vector3(2.5f, 0, 0), walker.transform.position);
+        Near(new Vector3(1, 0, 0), walker.transform.rotation * Vector3.forward);
+    }
+
+    [Fact]
+    public void SplineWalkerEnds()
+    {
+        SplineWalker once = NewWalker(SplineWalkerMode.Once);
+        SplineWalker loop = NewWalker(SplineWalkerMode.Loop);
+        SplineWalker pingPong = NewWalker(SplineWalkerMode.PingPong);
+        Play(0.75f, 0.5f);
+        Near(new Vector3(4, 0, 0), once.transform.position);
+        Near(new Vector3(1.75f, 0, 0), loop.transform.position);
+        Near(new Vector3(3.25f, 0, 0), pingPong.transform.position);
+        Play(1f);
+        Near(new Vector3(1.75f, 0, 0), pingPong.transform.position);
+    }
+
+    [Fact]
+    public void SplineWalkerTestWalksAtConstantSpeed()
+    {
+        SplineWalkerTest tester = NewTester(SplineWalkerMode.Once, true);
+        tester.spline.data.UpdateKnots(new List<Vector3> { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(3, 0, 0) });
+        tester.spline.data.stepsThreshold = 0.01f;
+        Play(0.5f, 0.5f, 0.5f);
+        Assert.Equal(1.5f, tester.positionInSpline, 3);
+        Near(new Vector3(1.5f, 0, 0), tester.transform.position);
+    }
+
+    [Fact]
+    public void SplineWalkerTestEnds()
+    {
+        SplineWalkerTest once = NewTester(SplineWalkerMode.Once, false);
+        SplineWalkerTest loop = NewTester(SplineWalkerMode.Loop, false);
+        SplineWalkerTest pingPong = NewTester(SplineWalkerMode.PingPong, false);
+        SplineWalkerTest loopAtSpeed = NewTester(SplineWalkerMode.Loop, true);
+        SplineWalkerTest pingPongAtSpeed = NewTester(SplineWalkerMode.PingPong, true);
+        Play(0.75f, 0.5f);
+        Near(new Vector3(4, 0, 0), once.transform.position);
+        Near(new Vector3(1.75f, 0, 0), loop.transform.position);
+        Near(new Vector3(3.25f, 0, 0), pingPong.transform.position);
+        Play(1f);
+        Near(new Vector3(4, 0, 0), once.transform.position);
+        Near(new Vector3(1.75f, 0, 0), pingPong.transform.position);
+        Play(1f);
+        Assert.Equal(0.25f, loopAtSpeed.positionInSpline, 3);
+        Near(new Vector3(1.25f, 0, 0), loopAtSpeed.transform.position);
+        Assert.Equal(2.75f, pingPongAtSpeed.positionInSpline, 3);
+        Near(new Vector3(3.75f, 0, 0), pingPongAtSpeed.transform.position);
+    }
+}
