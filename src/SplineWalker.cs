@@ -72,6 +72,7 @@ public class SplineWalker : MonoBehaviour
         {
             Vector3 prevPos = transform.localPosition;
             Vector3 position = spline.GetPositionAtTime(progress + speedFactor * Time.deltaTime);
+            transform.localPosition = position;
             if (lookForward)
             {
                 transform.LookAt(position + spline.GetDirectionAtTime(progress));

@@ -69,6 +69,22 @@ public class WalkerTests
     }
 
     [Fact]
+    public void SplineWalkerAtConstantSpeedMovesAlongTheSpline()
+    {
+        SplineWalker walker = NewWalker(SplineWalkerMode.Once);
+        walker.constantSpeed = true;
+        float x = 0f;
+        for (int i = 0; i < 3; i++)
+        {
+            Play(0.01f);
+            Assert.InRange(walker.transform.position.x, x + 0.01f, 4f);
+            Assert.Equal(0f, walker.transform.position.y);
+            Assert.Equal(0f, walker.transform.position.z);
+            x = walker.transform.position.x;
+        }
+    }
+
+    [Fact]
     public void SplineWalkerTestWalksAtConstantSpeed()
     {
         SplineWalkerTest tester = NewTester(SplineWalkerMode.Once, true);
