@@ -84,8 +84,7 @@ public class SplineWalkerTest : MonoBehaviour
             targetPosition = pos;
             if (lookForward)
             {
-                // The negated tangent points the object's forward axis back along the path.
-                targetRotation = Quaternion.LookRotation(-spline.data.GetDirectionAtTime(timeInSpline));
+                targetRotation = Quaternion.LookRotation(spline.data.GetDirectionAtTime(timeInSpline));
             }
         }
         else //not constant speed
@@ -123,11 +122,9 @@ public class SplineWalkerTest : MonoBehaviour
 
             Vector3 position = spline.data.GetPositionAtTime(timeInSpline);
             targetPosition = position;
-            transform.localPosition = position;
             if (lookForward)
             {
-                targetRotation = Quaternion.LookRotation(targetPosition + spline.data.GetDirectionAtTime(timeInSpline));
-                transform.LookAt(position + spline.data.GetDirectionAtTime(timeInSpline));
+                targetRotation = Quaternion.LookRotation(spline.data.GetDirectionAtTime(timeInSpline));
             }
         }
     }

@@ -31,6 +31,18 @@ public class WalkerTests
         return tester;
     }
 
+    // Walks slowly along +x at z = 5, off the origin, facing along the path.
+    private static SplineWalkerTest NewPoseTester(bool useConstantSpeed, SplineWalkerTest.UpdateMode updateMode)
+    {
+        SplineWalkerTest tester = NewTester(SplineWalkerMode.Loop, useConstantSpeed);
+        tester.spline.data.UpdateKnots(new List<Vector3> { new Vector3(0, 0, 5), new Vector3(4, 0, 5) });
+        tester.duration = 10f;
+        tester.constantSpeed = 0.4f;
+        tester.lookForward = true;
+        tester.updateMode = updateMode;
+        return tester;
+    }
+
     private static void Play(params float[] frames)
     {
         foreach (float frame in frames)
@@ -115,5 +127,50 @@ public class WalkerTests
         Near(new Vector3(1.25f, 0, 0), loopAtSpeed.transform.position);
         Assert.Equal(2.75f, pingPongAtSpeed.positionInSpline, 3);
         Near(new Vector3(3.75f, 0, 0), pingPongAtSpeed.transform.position);
+    }
+
+    [Fact]
+    public void DirectFacesAlongThePathInBothSpeedModes()
+    {
+        foreach (bool useConstantSpeed in new[] { false, true })
+        {
+            SplineWalkerTest tester = NewPoseTester(useConstantSpeed, SplineWalkerTest.UpdateMode.Direct);
+            Play(0.1f, 0.1f);
+            Assert.Equal(5f, tester.transform.position.z, 3);
+            Near(new Vector3(1, 0, 0), tester.transform.rotation * Vector3.forward);
+        }
+    }
+
+    [Fact]
+    public void DampenedEasesTowardTheTargetInBothSpeedModes()
+    {
+        foreach (bool useConstantSpeed in new[] { false, true })
+        {
+            SplineWalkerTest target = NewPoseTester(useConstantSpeed, SplineWalkerTest.UpdateMode.Direct);
+            SplineWalkerTest eased = NewPoseTester(useConstantSpeed, SplineWalkerTest.UpdateMode.Dampened);
+            Play(0.1f);
+            float first = Vector3.Distance(target.transform.position, eased.transform.position);
+            Assert.InRange(first, 1f, 4.9f);
+            Play(0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f);
+            Assert.InRange(Vector3.Distance(target.transform.position, eased.transform.position), 0f, first / 4f);
+        }
+    }
+
+    [Fact]
+    public void TrailingStaysBehindAndAboveLookingAtTheWalker()
+    {
+        foreach (bool useConstantSpeed in new[] { false, true })
+        {
+            SplineWalkerTest walker = NewPoseTester(useConstantSpeed, SplineWalkerTest.UpdateMode.Direct);
+            SplineWalkerTest trailer = NewPoseTester(useConstantSpeed, SplineWalkerTest.UpdateMode.Trailing);
+            trailer.trailingRotationDamping = 100f;
+            trailer.trailingHeightDamping = 5f;
+            Play(0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f);
+            Vector3 offset = walker.transform.position - trailer.transform.position;
+            Assert.Equal(10f, offset.x, 3);
+            Assert.InRange(offset.y, -5f, -4.5f);
+            Assert.Equal(0f, offset.z, 3);
+            Near(offset.normalized, trailer.transform.rotation * Vector3.forward);
+        }
     }
 }
