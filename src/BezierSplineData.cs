@@ -66,6 +66,8 @@ public class BezierSplineData
             Reset();
             return;
         }
+        // The layout below is open, so the spline is no longer a loop.
+        _loop = false;
         SetPointsFromKnots(knots, true);
         if (controlPointModes == null)
         {
@@ -653,6 +655,11 @@ public class BezierSplineData
                 stepAccum = 0;
             }
         }
+        // The final stretch shorter than the threshold ends in a step at time 1.
+        if (stepAccum > 0)
+        {
+            steps.Add(new BezierSplineStep(time, length));
+        }
     }
 
     /// <summary>
@@ -665,7 +672,7 @@ public class BezierSplineData
         if (desiredPosition < 0)
             return 0;
         // Calls GetLength before reading steps so the table exists.
-        if (desiredPosition > GetLength())
+        if (desiredPosition >= GetLength())
             return 1;
 
         //found index
@@ -678,8 +685,7 @@ public class BezierSplineData
                 break;
             }
         }
-        // Past the last step, the fraction exceeds 1 and Mathf.Lerp clamps it, so the result is
-        // that step's time.
+        // The last step sits at the full length, so a shorter distance always finds a step above it.
         if (index == -1)
         {
             index = steps.Count - 1;

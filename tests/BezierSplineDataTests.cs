@@ -26,7 +26,9 @@ public class BezierSplineDataTests
     {
         BezierSplineData data = new BezierSplineData();
         Assert.Equal(3f, data.GetLength(), 2);
+        data.loop = true;
         data.UpdateKnots(bent);
+        Assert.False(data.loop);
         Assert.Equal(7, data.pointCount);
         Near(new Vector3(0, 0, 0), data.GetPointPosition(0));
         Near(new Vector3(1, 0, 0), data.GetPointPosition(1));
@@ -203,11 +205,15 @@ public class BezierSplineDataTests
         Assert.Equal(0.5f, data.GetConstantTimeFromPosition(1.5f), 3);
         Assert.Equal(0f, data.GetConstantTimeFromPosition(-0.1f));
         Assert.Equal(1f, data.GetConstantTimeFromPosition(3.1f));
-        Assert.Equal(2, data.GetSteps().Count);
+        Assert.Equal(3, data.GetSteps().Count);
         data.stepsThreshold = 0.5f;
-        Assert.Equal(5, data.GetSteps().Count);
+        Assert.Equal(6, data.GetSteps().Count);
         data.stepSearchIterations = 10;
         Assert.Equal(0.2f, data.GetSteps()[0].time, 3);
+        // Shorter than the threshold: the table holds only the final stretch.
+        BezierSplineData small = new BezierSplineData(new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0.5f, 0, 0) });
+        Assert.Equal(0.5f, small.GetConstantTimeFromPosition(0.25f), 3);
+        Assert.Equal(1f, new BezierSplineData(new List<Vector3> { Vector3.zero, Vector3.zero }).GetConstantTimeFromPosition(0f));
     }
 
     [Fact]
