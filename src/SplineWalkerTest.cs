@@ -171,6 +171,9 @@ public class SplineWalkerTest : MonoBehaviour
     //smoothdamp for quaternions
     private Quaternion SmoothDampRotation(Quaternion rot, Quaternion target, ref Quaternion deriv, float time)
     {
+        // A paused frame moves nothing and keeps the derivative.
+        if (Time.deltaTime <= 0f)
+            return rot;
         // q and -q are the same rotation. Flipping the target into the same hemisphere as rot
         // makes damping take the shorter way round.
         float dot = Quaternion.Dot(rot, target);

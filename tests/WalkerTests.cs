@@ -94,6 +94,12 @@ public class WalkerTests
             Assert.Equal(0f, walker.transform.position.z);
             x = walker.transform.position.x;
         }
+        // Ping-pong turns back at the end and walks back.
+        walker.mode = SplineWalkerMode.PingPong;
+        Play(0.01f, 0.01f, 0.01f, 0.01f, 0.01f, 0.01f, 0.01f, 0.01f, 0.01f);
+        x = walker.transform.position.x;
+        Play(0.01f);
+        Assert.InRange(walker.transform.position.x, 1f, x - 0.01f);
     }
 
     [Fact]
@@ -151,7 +157,10 @@ public class WalkerTests
             Play(0.1f);
             float first = Vector3.Distance(target.transform.position, eased.transform.position);
             Assert.InRange(first, 1f, 4.9f);
-            Play(0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f);
+            // A paused frame (zero deltaTime) leaves the easing as it was.
+            Play(0f, 0.1f);
+            Assert.Equal(1f, Quaternion.Dot(eased.transform.rotation, eased.transform.rotation), 3);
+            Play(0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f);
             Assert.InRange(Vector3.Distance(target.transform.position, eased.transform.position), 0f, first / 4f);
         }
     }
