@@ -531,7 +531,6 @@ public class BezierSplineData
                     float division = (float)j / subdivisionLevel;
                     float time = Mathf.Lerp(time1, time2, division);
                     Vector3 point = GetPositionAtTime(time);
-                    Vector3 direction = GetDirectionAtTime(time);
 
                     points.Add(point);
                 }

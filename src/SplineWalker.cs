@@ -79,7 +79,7 @@ public class SplineWalker : MonoBehaviour
             }
             if (Vector3.Magnitude(position - prevPos) < 0.9f)
             {
-                progress = progress + (goingForward ? 1f : -1f) * speedFactor * Time.deltaTime;
+                progress += (goingForward ? 1f : -1f) * speedFactor * Time.deltaTime;
             }
             if (goingForward)
             {

@@ -80,8 +80,7 @@ public class SplineWalkerTest : MonoBehaviour
             // Recomputed every frame from distance, so the parameter always follows
             // positionInSpline.
             timeInSpline = spline.data.GetConstantTimeFromPosition(positionInSpline);
-            Vector3 pos = spline.data.GetPositionAtTime(timeInSpline);
-            targetPosition = pos;
+            targetPosition = spline.data.GetPositionAtTime(timeInSpline);
             if (lookForward)
             {
                 targetRotation = Quaternion.LookRotation(spline.data.GetDirectionAtTime(timeInSpline));
@@ -120,8 +119,7 @@ public class SplineWalkerTest : MonoBehaviour
                 }
             }
 
-            Vector3 position = spline.data.GetPositionAtTime(timeInSpline);
-            targetPosition = position;
+            targetPosition = spline.data.GetPositionAtTime(timeInSpline);
             if (lookForward)
             {
                 targetRotation = Quaternion.LookRotation(spline.data.GetDirectionAtTime(timeInSpline));
