@@ -138,12 +138,12 @@ public class BezierSplineData
                 // middle handles at (3,0,0) and (5,0,0).
                 if (magPrev > 0 && magNext > 0)
                 {
-                    float midVec = (magPrev + magNext) / 8;
-                    Vector3 midP = vecNext / magNext - vecPrev / magPrev;
-                    midP.Normalize();
-                    midP *= midVec;
-                    pointPositions[i * 3 - 1] = knots[i] - midP; //near handle
-                    pointPositions[i * 3 + 1] = knots[i] + midP; // far handle
+                    float handleLength = (magPrev + magNext) / 8;
+                    Vector3 vecMid = vecNext / magNext - vecPrev / magPrev;
+                    vecMid.Normalize();
+                    vecMid *= handleLength;
+                    pointPositions[i * 3 - 1] = knots[i] - vecMid; //near handle
+                    pointPositions[i * 3 + 1] = knots[i] + vecMid; // far handle
                 }
                 else //fallback solution
                 {
@@ -182,10 +182,10 @@ public class BezierSplineData
                 int forwardInd = (3 * i + 1) % (hc - 1);
                 if (magPrev > 0 && magNext > 0)
                 {
-                    float midVec = (magPrev + magNext) / 8;
+                    float handleLength = (magPrev + magNext) / 8;
                     Vector3 vecMid = vecNext / magNext - vecPrev / magPrev;
                     vecMid.Normalize();
-                    vecMid *= midVec;
+                    vecMid *= handleLength;
                     pointPositions[backIndex] = knots[midIndex] - vecMid; //near handle
                     pointPositions[forwardInd] = knots[midIndex] + vecMid; // far handle
                 }
